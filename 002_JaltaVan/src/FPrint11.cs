@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Xml;
 using JaltaVan.Service;
+using Excel = Microsoft.Office.Interop.Excel;
 
 namespace JaltaVan
 {

@@ -402,11 +402,14 @@ namespace JaltaVan
 			PrimaryKeyColumns[0]=dataSet1.Tables["student"].Columns["id2"];
 			dataSet1.Tables["student"].PrimaryKey=PrimaryKeyColumns;
 			dataGrid1.SetDataBinding(dataSet1, "student");
+			// 읽기 전용 표: 빈 표에 새 행이 없어야 Mono의 DataGrid가 포커스를 받을 수 있다
+			((DataView)((CurrencyManager)dataGrid1.BindingContext[dataSet1,"student"]).List).AllowNew=false;
 		}
 
 		private void dataGrid3_refresh()
 		{
 			dataGrid3.SetDataBinding(dataSet3, "move");
+			((DataView)((CurrencyManager)dataGrid3.BindingContext[dataSet3,"move"]).List).AllowNew=false;
 		}
 
 		private void dataGrid2_refresh()
@@ -428,6 +431,7 @@ namespace JaltaVan
 			PrimaryKeyColumns[0]=dataSet2.Tables["student"].Columns["id2"];
 			dataSet2.Tables["student"].PrimaryKey=PrimaryKeyColumns;
 			dataGrid2.SetDataBinding(dataSet2, "student");
+			((DataView)((CurrencyManager)dataGrid2.BindingContext[dataSet2,"student"]).List).AllowNew=false;
 
 		}
 

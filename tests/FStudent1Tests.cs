@@ -1,0 +1,52 @@
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using Xunit;
+
+public class FStudent1Tests
+{
+	static void Roster(string data, string year)
+	{
+		Directory.CreateDirectory("excel");
+		File.Copy(Path.Combine(Screen.Root, "tests", "data", data), Path.Combine("excel", "mber" + year + ".xls"));
+	}
+
+	[Fact]
+	public void LastYearIsCreatedImportedAndSaved()
+	{
+		Screen.Reset("s01_st1", "2011");
+		Screen.Sql("drop table if exists s01_st1_student_2010");
+		Roster("mber_id2.xls", "2010");
+		JaltaVan.FStudent1 form = Screen.Open<JaltaVan.FStudent1>("s01", "st1", "2011-03-02");
+		Assert.Equal(0L, Screen.Sql("select count(*) from s01_st1_student_2010"));
+		Screen.Call(form, "button4_Click");
+		Screen.Call(form, "button4_Click");
+		DataTable last = Screen.Get<DataSet>(form, "dataSet1").Tables["student"];
+		Assert.Equal(2, last.Rows.Count);
+		Assert.Equal("HONG", last.Rows.Find("10101")["name"]);
+		Timer yes = Screen.AnswerYes();
+		Screen.Call(form, "button6_Click");
+		yes.Stop();
+		Assert.Equal("S002", Screen.Sql("select id1 from s01_st1_student_2010 where id2='10102'"));
+		form.Close();
+	}
+
+	[Fact]
+	public void PromotionListBuildsThisYear()
+	{
+		Screen.Reset("s01_st2", "2010", "2011");
+		Roster("mber_id2.xls", "2010");
+		JaltaVan.FStudent1 form = Screen.Open<JaltaVan.FStudent1>("s01", "st2", "2011-03-02");
+		Screen.Call(form, "button4_Click");
+		Screen.Call(form, "button4_Click");
+		Clipboard.SetDataObject("10101\tHONG\t20305\r\n10102\tKIM\t20101\r\n", true);
+		Timer yes = Screen.AnswerYes();
+		Screen.Call(form, "button2_Click");
+		Screen.Call(form, "button1_Click");
+		Screen.Call(form, "button3_Click");
+		yes.Stop();
+		Assert.Equal("S001|HONG|2|3|5", Screen.Sql("select id1||'|'||name||'|'||trim(part1)||'|'||trim(part2)||'|'||trim(part3) from s01_st2_student_2011 where id2='20305'"));
+		Assert.Equal(2L, Screen.Sql("select count(*) from s01_st2_student_2011"));
+		form.Close();
+	}
+}
