@@ -36,9 +36,12 @@ public class FStudent1Tests
 	{
 		Screen.Reset("s01_st2", "2010", "2011");
 		Roster("mber_id2.xls", "2010");
+		Roster("mber_id2.xls", "2011");
 		JaltaVan.FStudent1 form = Screen.Open<JaltaVan.FStudent1>("s01", "st2", "2011-03-02");
 		Screen.Call(form, "button4_Click");
 		Screen.Call(form, "button4_Click");
+		Screen.Call(form, "button5_Click");
+		Screen.Call(form, "button5_Click");
 		Clipboard.SetDataObject("10101\tHONG\t20305\r\n10102\tKIM\t20101\r\n", true);
 		Timer yes = Screen.AnswerYes();
 		Screen.Call(form, "button2_Click");
@@ -46,7 +49,26 @@ public class FStudent1Tests
 		Screen.Call(form, "button3_Click");
 		yes.Stop();
 		Assert.Equal("S001|HONG|2|3|5", Screen.Sql("select id1||'|'||name||'|'||trim(part1)||'|'||trim(part2)||'|'||trim(part3) from s01_st2_student_2011 where id2='20305'"));
-		Assert.Equal(2L, Screen.Sql("select count(*) from s01_st2_student_2011"));
+		Assert.Equal(4L, Screen.Sql("select count(*) from s01_st2_student_2011"));
+		form.Close();
+	}
+
+	[Fact]
+	public void NumberedRosterIsImportedThenUpdated()
+	{
+		Screen.Reset("s01_st3", "2010");
+		Roster("mber_no.xls", "2010");
+		JaltaVan.FStudent1 form = Screen.Open<JaltaVan.FStudent1>("s01", "st3", "2011-03-02");
+		Timer yes = Screen.AnswerYes();
+		for (int i = 0; i < 2; i++)
+		{
+			Screen.Sql("update s01_st3_student_2010 set name='X'");
+			Screen.Call(form, "button4_Click");
+			Screen.Call(form, "button4_Click");
+			Screen.Call(form, "button6_Click");
+		}
+		yes.Stop();
+		Assert.Equal("S101|이영희|1|2|3", Screen.Sql("select string_agg(id1||'|'||name||'|'||trim(part1)||'|'||trim(part2)||'|'||trim(part3), ',') from s01_st3_student_2010 where id2='10203'"));
 		form.Close();
 	}
 }
