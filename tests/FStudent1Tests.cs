@@ -42,7 +42,13 @@ public class FStudent1Tests
 		Screen.Call(form, "button4_Click");
 		Screen.Call(form, "button5_Click");
 		Screen.Call(form, "button5_Click");
+		Button paste = Screen.Get<Button>(form, "button2");
+		Clipboard.Clear();
+		Screen.Call(form, "FStudent1_MouseEnter");
+		Assert.False(paste.Visible);
 		Clipboard.SetDataObject("10101\tHONG\t20305\r\n10102\tKIM\t20101\r\n", true);
+		Screen.Call(form, "FStudent1_MouseEnter");
+		Assert.True(paste.Visible);
 		Timer yes = Screen.AnswerYes();
 		Screen.Call(form, "button2_Click");
 		Screen.Call(form, "button1_Click");
