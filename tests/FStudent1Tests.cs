@@ -42,6 +42,7 @@ public class FStudent1Tests
 		Screen.Call(form, "button4_Click");
 		Screen.Call(form, "button5_Click");
 		Screen.Call(form, "button5_Click");
+		// Latin names: inside the test host Mono's clipboard gives '?' for Hangul asked as Text
 		Button paste = Screen.Get<Button>(form, "button2");
 		Clipboard.Clear();
 		Screen.Call(form, "FStudent1_MouseEnter");

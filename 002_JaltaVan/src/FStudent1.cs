@@ -439,7 +439,7 @@ namespace JaltaVan
 		{
 			// 지정된 형식의 Data를 돌려줍니다.
 			IDataObject iData = Clipboard.GetDataObject();
-			// Clipboard의 Data를 가져옵니다. (Mono는 빈 Clipboard에 null을 돌려줍니다)
+			// Clipboard의 Data를 가져옵니다.
 			string temp=(string)iData?.GetData(DataFormats.Text);
 			
 			if (temp != null && temp.IndexOf('\r')>0){
@@ -514,7 +514,7 @@ namespace JaltaVan
 			if(DialogResult.Yes == MessageBox.Show("복사한 진급 명렬을 붙여 넣을까요?","Zalmelor",MessageBoxButtons.YesNo,MessageBoxIcon.Information)) {
 				IDataObject iData = Clipboard.GetDataObject();
 				// Clipboard의 Data를 가져옵니다.
-				string temp=(string)iData?.GetData(DataFormats.Text), g;
+				string temp=(string)iData.GetData(DataFormats.Text), g;
 				string[] as1=new string[3];
 				DataRow dr;
 				string dv;
