@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -16,7 +17,7 @@ public class INreportTests
 		timer.Tick += delegate
 		{
 			timer.Stop();
-			Form form = Form.ActiveForm ?? Application.OpenForms[0];
+			Form form = Application.OpenForms[Application.OpenForms.Count - 1];
 			shown = form.GetType().FullName + " " + Screen.Get<TextBox>(form, "textBox1").Text;
 			form.Close();
 		};
@@ -24,6 +25,17 @@ public class INreportTests
 		MethodInfo main = typeof(INreport.FSetup).Assembly.GetType("Program").GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
 		main.Invoke(null, new object[] { new string[] { "INreport.FSetup", "", "s01", "", "in0", "2011-03-02", "FSetup" } });
 		Assert.Equal("INreport.FSetup 국내산", shown);
+		// without the user's data the screen closes itself, sending the user back to sign in
+		shown = null;
+		Exception error = null;
+		System.Threading.ThreadExceptionEventHandler record = (sender, e) => error = e.Exception;
+		Application.ThreadException += record;
+		timer.Start();
+		main.Invoke(null, new object[] { new string[] { "INreport.FSetup" } });
+		timer.Stop();
+		Application.ThreadException -= record;
+		Assert.Null(error);
+		Assert.Null(shown);
 	}
 
 	[Fact]

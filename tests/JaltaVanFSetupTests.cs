@@ -26,6 +26,11 @@ public class JaltaVanFSetupTests
 		string xml = File.ReadAllText("config.xml");
 		Assert.Contains("<학교명>한국중학교</학교명>", xml);
 		Assert.Contains("<Top>77</Top>", xml);
+		// opened without the user's data, it closes itself
+		form = new JaltaVan.FSetup();
+		form.Show();
+		Application.DoEvents();
+		Assert.True(form.IsDisposed);
 	}
 
 	[Fact]

@@ -168,7 +168,7 @@ namespace INreport
 			comboBox1.Items.Add("납품업체");
 
 			comboBox1.SelectedItem="원산지";
-			comboBox1_SelectedIndexChanged(sender,e);
+			if(!IsDisposed) comboBox1_SelectedIndexChanged(sender,e);
 		}
 
 		private void comboBox1_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -325,8 +325,9 @@ namespace INreport
 				this.Hide();
 
 				Form activeform=Form.ActiveForm;
-				activeform.Tag=userinfo;
+				if(activeform!=null) activeform.Tag=userinfo;
 				this.Close();
+				return;
 			}
 
 			switch (comboBox1.Text)

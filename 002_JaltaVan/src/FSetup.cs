@@ -141,9 +141,13 @@ namespace JaltaVan
 			{
 				userinfo[5]="Login";
 				Hide();
-				Form.ActiveForm.Tag = userinfo;
-				Form.ActiveForm.Refresh();
+				if (Form.ActiveForm != null)
+				{
+					Form.ActiveForm.Tag = userinfo;
+					Form.ActiveForm.Refresh();
+				}
 				Close();
+				return;
 			}
 			else
 			{
@@ -297,8 +301,10 @@ namespace JaltaVan
 			{
 				userinfo[5]="FLogin";
 				Hide();
-				Form.ActiveForm.Tag = userinfo;
+				if (Form.ActiveForm != null)
+					Form.ActiveForm.Tag = userinfo;
 				Close();
+				return;
 			}
 			object obj;
 			drcommand ="select item3 from "+userinfo[1]+"_"+userinfo[3]+"_config  where item1='"+comboBox1.Text.Replace("'","''")+"' and item2='"+comboBox2.Text.Replace("'","''")+"'";
@@ -319,6 +325,9 @@ namespace JaltaVan
 
 		private void FSetup_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			// 로그인정보 없이 Load에서 닫히면 저장할 설정이 없다
+			if (doc == null)
+				return;
 			node1 =doc.SelectSingleNode("setup/FSetup");
 			if (node1 == null)
 			{
