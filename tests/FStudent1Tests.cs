@@ -47,7 +47,8 @@ public class FStudent1Tests
 		Clipboard.Clear();
 		Screen.Call(form, "FStudent1_MouseEnter");
 		Assert.False(paste.Visible);
-		Clipboard.SetDataObject("10101\tHONG\t20305\r\n10102\tKIM\t20101\r\n", true);
+		// a blank line and a line without its three fields are passed over
+		Clipboard.SetDataObject("10101\tHONG\t20305\r\n\r\n10103\r\n10102\tKIM\t20101\r\n", true);
 		Screen.Call(form, "FStudent1_MouseEnter");
 		Assert.True(paste.Visible);
 		Timer yes = Screen.AnswerYes();
@@ -57,6 +58,28 @@ public class FStudent1Tests
 		yes.Stop();
 		Assert.Equal("S001|HONG|2|3|5", Screen.Sql("select id1||'|'||name||'|'||trim(part1)||'|'||trim(part2)||'|'||trim(part3) from s01_st2_student_2011 where id2='20305'"));
 		Assert.Equal(4L, Screen.Sql("select count(*) from s01_st2_student_2011"));
+		form.Close();
+	}
+
+	[Fact]
+	public void RosterWithBlankCellsIsImportedWhole()
+	{
+		// B1 is empty above the header, and HONG's image, part4 and memo1 are empty
+		Screen.Reset("s01_st4", "2010", "2011");
+		Roster("mber_gap.xls", "2010");
+		Roster("mber_gap.xls", "2011");
+		JaltaVan.FStudent1 form = Screen.Open<JaltaVan.FStudent1>("s01", "st4", "2011-03-02");
+		foreach (string button in new string[] { "button4_Click", "button5_Click" })
+		{
+			Screen.Call(form, button);
+			Screen.Call(form, button);
+		}
+		foreach (string set in new string[] { "dataSet1", "dataSet2" })
+		{
+			DataTable roster = Screen.Get<DataSet>(form, set).Tables["student"];
+			Assert.Equal(2, roster.Rows.Count);
+			Assert.Equal("b.jpg", roster.Rows.Find("10102")["image"]);
+		}
 		form.Close();
 	}
 

@@ -297,6 +297,7 @@ namespace JaltaVan
             this.Controls.Add(this.comboBox2);
             this.Name = "FStudent1";
             this.Text = "FStudent_진급처리";
+            this.Closing += new System.ComponentModel.CancelEventHandler(this.FStudent1_Closing);
             this.Load += new System.EventHandler(this.FStudent1_Load);
             this.MouseEnter += new System.EventHandler(this.FStudent1_MouseEnter);
             this.panel2.ResumeLayout(false);
@@ -314,8 +315,11 @@ namespace JaltaVan
 			adrcommand[0]=new string[]{"",""};
 			if(Tag==null){
 				userinfo[5]="Login";Hide();
-				ActiveForm.Tag=userinfo;
-				ActiveForm.Refresh();Close();
+				if(ActiveForm!=null){
+					ActiveForm.Tag=userinfo;
+					ActiveForm.Refresh();
+				}
+				Close();return;
 			}else{
 				userinfo=(string[])Tag;
 				Tag=null;
@@ -334,6 +338,11 @@ namespace JaltaVan
 
 
 			
+		}
+
+		private void FStudent1_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+		{
+			if(app != null) app.Quit();
 		}
 
 		private void mk_dataset3(){
@@ -524,11 +533,13 @@ namespace JaltaVan
 					g = temp.Substring(0, temp.IndexOf('\r'));
 					g = g.Replace("\n", "");
 					g = g.Replace("?", "");
-					as1[0]=g.Substring(0,g.IndexOf(dv)).Replace(" ","").ToUpper();
-					g=g.Substring(g.IndexOf(dv)+1);
-					as1[1]=g.Substring(0,g.IndexOf(dv)).Replace(" ","").ToUpper();
-					as1[2]=g.Substring(g.IndexOf(dv)+1);
-					dr=dataSet3.Tables["move"].Rows.Add(as1);
+					if(at_string(g,dv,2)>0){
+						as1[0]=g.Substring(0,g.IndexOf(dv)).Replace(" ","").ToUpper();
+						g=g.Substring(g.IndexOf(dv)+1);
+						as1[1]=g.Substring(0,g.IndexOf(dv)).Replace(" ","").ToUpper();
+						as1[2]=g.Substring(g.IndexOf(dv)+1);
+						dr=dataSet3.Tables["move"].Rows.Add(as1);
+					}
 					temp = temp.Substring(temp.IndexOf('\r') + 1);
 				}
 			}
@@ -611,13 +622,13 @@ namespace JaltaVan
 					rg=this.worksheet.get_Range("F"+i.ToString(),Missing.Value);
 					dr[5]=rg.Value2.ToString();
 					rg=this.worksheet.get_Range("G"+i.ToString(),Missing.Value);
-					if(rg.Value2.ToString().Length>0)
+					if(Convert.ToString(rg.Value2).Length>0)
 						dr[6]=rg.Value2.ToString();
 					rg=this.worksheet.get_Range("H"+i.ToString(),Missing.Value);
-					if(rg.Value2.ToString().Length>0)
+					if(Convert.ToString(rg.Value2).Length>0)
 						dr[7]=rg.Value2.ToString();
 					rg=this.worksheet.get_Range("I"+i.ToString(),Missing.Value);
-					if(rg.Value2.ToString().Length>0)
+					if(Convert.ToString(rg.Value2).Length>0)
 						dr[8]=rg.Value2.ToString();
 
 					i++;
@@ -699,7 +710,11 @@ namespace JaltaVan
 						Missing.Value, Missing.Value, Missing.Value, 
 						Missing.Value, Missing.Value, Missing.Value, 
 						Missing.Value, Missing.Value);
-				}catch{}
+				}catch(Exception er){
+					app.Quit();
+					MessageBox.Show(er.Message,"Zalmelor",MessageBoxButtons.OK,MessageBoxIcon.Warning);
+					return;
+				}
 				button4.Text="진행<<-";
 			}
 		}
@@ -714,7 +729,7 @@ namespace JaltaVan
 					this.worksheet=(Microsoft.Office.Interop.Excel._Worksheet)this.workbook.ActiveSheet;
 					int i=1;
 					Excel.Range rg=this.worksheet.get_Range("B1",Missing.Value);
-					while(rg.Value2.ToString() == "id2" || rg.Value2==Missing.Value){
+					while(rg.Value2==null || rg.Value2.ToString() == "id2"){
 						i++;
 						rg=this.worksheet.get_Range("B"+i.ToString(),Missing.Value);
 						if(i>50){break;}
@@ -741,13 +756,13 @@ namespace JaltaVan
 							rg=this.worksheet.get_Range("F"+i.ToString(),Missing.Value);
 							dr[5]=rg.Value2.ToString();
 							rg=this.worksheet.get_Range("G"+i.ToString(),Missing.Value);
-							if(rg.Value2.ToString().Length>0)
+							if(Convert.ToString(rg.Value2).Length>0)
 								dr[6]=rg.Value2.ToString();
 							rg=this.worksheet.get_Range("H"+i.ToString(),Missing.Value);
-							if(rg.Value2.ToString().Length>0)
+							if(Convert.ToString(rg.Value2).Length>0)
 								dr[7]=rg.Value2.ToString();
 							rg=this.worksheet.get_Range("I"+i.ToString(),Missing.Value);
-							if(rg.Value2.ToString().Length>0)
+							if(Convert.ToString(rg.Value2).Length>0)
 								dr[8]=rg.Value2.ToString();
 		
 							i++;
@@ -769,7 +784,11 @@ namespace JaltaVan
 						Missing.Value, Missing.Value, Missing.Value, 
 						Missing.Value, Missing.Value, Missing.Value, 
 						Missing.Value, Missing.Value);
-				}catch{}
+				}catch(Exception er){
+					app.Quit();
+					MessageBox.Show(er.Message,"Zalmelor",MessageBoxButtons.OK,MessageBoxIcon.Warning);
+					return;
+				}
 				button5.Text="진행<<-";
 			}
 		}
