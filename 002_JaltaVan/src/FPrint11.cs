@@ -290,12 +290,14 @@ namespace JaltaVan
             // with Convert.ToDateTime.
             node2.InnerText = dateTimePicker1.Value.ToShortDateString();
             node3.InnerText = dateTimePicker2.Value.ToShortDateString();
-            // The second range is written only while the box is checked.
+            // The second range is written only while the box is checked; otherwise Date4 is
+            // cleared, so the next Load leaves the box unchecked.
             if (checkBox1.Checked)
             {
                 node4.InnerText = dateTimePicker3.Value.ToShortDateString();
                 node5.InnerText = dateTimePicker4.Value.ToShortDateString();
             }
+            else node5.InnerText = "";
             // The whole document is written back, replacing config.xml, so other sections under
             // setup are kept.
             XmlTextWriter textWritter =
@@ -572,7 +574,7 @@ namespace JaltaVan
             str = userinfo[10].Substring(userinfo[10].IndexOf(",") + 1);
             for (int j = 1; str.ToString().Length > 0 && j < 6; j++)
             {
-                if (str.IndexOf(",") > 0)
+                if (str.IndexOf(",") > -1)
                 {
                     drcommand = str.Substring(0, str.IndexOf(","));
                     str = str.Substring(str.IndexOf(",") + 1);
@@ -594,7 +596,7 @@ namespace JaltaVan
                 // null, every slot stays empty.
                 for (int j = 1; str.Length > 0 && j < 6; j++)
                 {
-                    if (str.IndexOf(",") > 0)
+                    if (str.IndexOf(",") > -1)
                     {
                         drcommand = str.Substring(0, str.IndexOf(","));
                         str = str.Substring(str.IndexOf(",") + 1);
@@ -619,12 +621,12 @@ namespace JaltaVan
                 {
                     str = r.ToString();
                     // A price text holds up to four comma-separated whole numbers for breakfast,
-                    // lunch, dinner and late snack. Parts that are missing stay 0.
+                    // lunch, dinner and late snack. Parts that are missing or empty stay 0.
                     for (int i = 0; i < 4; i++)
                         if (str.Length > 0)
-                            if (str.IndexOf(",") > 0)
+                            if (str.IndexOf(",") > -1)
                             {
-                                p[j, i] = Convert.ToInt32(str.Substring(0, str.IndexOf(",")));
+                                if (str.IndexOf(",") > 0) p[j, i] = Convert.ToInt32(str.Substring(0, str.IndexOf(",")));
                                 str = str.Substring(str.IndexOf(",") + 1);
                             }
                             else
